@@ -1,0 +1,197 @@
+using PasSionDvDsTorE.Models;
+using System;
+using System.IO;
+using System.Web;
+using System.Web.Mvc;
+
+namespace PasSionDvDsTorE.Controllers
+{
+    public class UserController : Controller
+    {
+        //
+        // GET: /User/
+        private IPassionDVDStoreRepository repo;
+        Cart obj = new Cart();
+        CartLine line = new CartLine();
+        public UserController(IPassionDVDStoreRepository r)
+        {
+            repo = r;
+        }
+        public ActionResult ForgetPassword()
+        {
+            return View();
+        }
+        public ActionResult UploadImg()
+        {
+            string name = "";
+            for (int i = 0; i < Request.Files.Count; i++)
+            {
+
+                HttpPostedFileBase file = Request.Files[i];
+
+                name = Path.GetFileName(file.FileName);
+                file.SaveAs(Path.Combine(Server.MapPath("~/Files"), name));
+
+            }
+            ViewBag.x = "/Files/" + name;
+            return View("Register");
+        }
+        public ActionResult LoginAuthority()
+        {
+            string email = Request["Email"];
+            string password = Request["Password"];
+
+            if (repo.isUserExists(email, password))
+            {
+                User u = repo.getCustomer(email);
+                if (u.Fname.Equals("Admin"))
+                    return Redirect("/Admin/Index");
+                else
+                {
+
+                    obj = new Cart();
+                    obj.u = u;
+                    line = (CartLine)Session["CartLine"];
+                    if (line != null)
+                    {
+                        obj.addItem(line);
+                    }
+                    Session["Cart"] = obj;
+                    string s = (string)Session["LastPage"];
+                    if (s != null)
+                        return Redirect(s);
+                    else
+                        return Redirect("/home/index");
+                }
+            }
+            else
+            {
+                ViewBag.x = "Invalid! Email or Password";
+                return View("Login");
+            }
+        }
+
+        public JsonResult CheckUserName(string Fname)
+        {
+            if (repo.CheckUserName(Fname))
+            {
+                return Json(true, JsonRequestBehavior.AllowGet);
+            }
+            return Json(false, JsonRequestBehavior.AllowGet);
+        }
+        public ActionResult addInBasket()
+        {
+            obj = (Cart)Session["Cart"];
+            if (obj == null)
+            {
+                CartLine line = new CartLine();
+                line.p = repo.getMovie(int.Parse(Request["id"]));
+                line.quantity = int.Parse(Request["Q"]);
+                line.p.Quantity = line.p.Quantity - line.quantity;
+                repo.updateMovie(line.p);
+                Session["CartLine"] = line;
+
+                return View("Login");
+
+            }
+            else
+            {
+                CartLine line = new CartLine();
+                line.p = repo.getMovie(int.Parse(Request["id"]));
+                line.quantity = int.Parse(Request["Q"]);
+                Session["CartLine"] = line;
+
+                obj.addItem(line);
+                line.p.Quantity = line.p.Quantity - line.quantity;
+                repo.updateMovie(line.p);
+                Session["Cart"] = obj;
+
+                return Redirect("/Home/Index");
+
+            }
+
+        }
+
+        public ActionResult Login()
+        {
+            return PartialView();
+        }
+        public ActionResult Register()
+        {
+            ViewBag.x = "/Files/profile.jpg";
+            return View();
+        }
+        public ActionResult EditDetails()
+        {
+            obj = (Cart)Session["Cart"];
+            if (obj != null)
+            {
+                return View(obj);
+            }
+            else
+            {
+                Session["LastPage"] = "/User/EditDetails";
+
+                return View("Login");
+            }
+
+
+        }
+
+        public ActionResult YourDetails()
+        {
+            obj = (Cart)Session["Cart"];
+            if (obj != null)
+            {
+                return View(obj);
+            }
+            else
+            {
+                Session["LastPage"] = "/User/YourDetails";
+                return View("Login");
+            }
+
+        }
+        public ActionResult Update(User u)
+        {
+            if (ModelState.IsValid)
+            {
+                repo.updateCustomer(u);
+
+                return Redirect("/Home/Index");
+            }
+            else
+            {
+                return Redirect("editDetails");
+
+            }
+
+        }
+
+        public ActionResult addCustomer(User u)
+        {
+
+            if (ModelState.IsValid)
+            {
+                repo.addCustomer(u);
+                DBConnect obj = new DBConnect();
+                obj.Insert(u);
+                return Redirect("/User/Login");
+            }
+            else
+            {
+                return Redirect("register");
+            }
+
+
+        }
+        public ActionResult ShoppingBasket()
+        {
+            Object obj;
+            obj = Session["Cart"];
+
+            return View(obj);
+        }
+
+    }
+}
