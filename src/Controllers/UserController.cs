@@ -61,7 +61,7 @@ namespace PasSionDvDsTorE.Controllers
                     if (s != null)
                         return Redirect(s);
                     else
-                        return Redirect("/home/index");
+                        return Redirect("/Home/Index");
                 }
             }
             else
@@ -162,7 +162,7 @@ namespace PasSionDvDsTorE.Controllers
             }
             else
             {
-                return Redirect("editDetails");
+                return Redirect("EditDetails");
 
             }
 
@@ -180,7 +180,7 @@ namespace PasSionDvDsTorE.Controllers
             }
             else
             {
-                return Redirect("register");
+                return Redirect("Register");
             }
 
 

@@ -1,0 +1,1 @@
+<%@ Application Inherits="PasSionDvDsTorE.MvcApplication" Language="C#" %>

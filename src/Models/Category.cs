@@ -1,0 +1,8 @@
+namespace PasSionDvDsTorE.Models
+{
+    public class Category
+    {
+        public int Id { get; set; }
+        public string Name { get; set; }
+    }
+}

@@ -1,0 +1,16 @@
+using System.ComponentModel.DataAnnotations;
+
+namespace PasSionDvDsTorE.Models
+{
+    public class User
+    {
+        public int Id { get; set; }
+        [Required]
+        public string Fname { get; set; }
+        [DataType(DataType.EmailAddress)]
+        [Required]
+        public string Email { get; set; }
+        [Required]
+        public string Password { get; set; }
+    }
+}
