@@ -1,7 +1,5 @@
 #!/usr/bin/env bash
-# Starts PostgreSQL (making the role, the two databases and their schema where they are missing), builds the site and
-# serves src/ with fastcgi-mono-server4 behind nginx on 127.0.0.1:$PORT (default 8080).
-# `./start.sh test` then loads tests/data.sql and runs the tests.
+# Starts PostgreSQL, builds and serves the site (see README.md); `./start.sh test` then runs the tests.
 set -e
 cd "$(dirname "$0")"
 PORT=${PORT:-8080}

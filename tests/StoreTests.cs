@@ -1,4 +1,3 @@
-// HTTP tests of the running site (start.sh test starts it and loads data.sql first).
 using System.Net;
 using System.Text.RegularExpressions;
 using Xunit;

@@ -56,7 +56,7 @@ namespace NpgsqlEntityFramework
             return TypeUsage.CreateDefaultTypeUsage(GetStoreTypes().First(t => t.PrimitiveTypeKind == kind));
         }
 
-        protected override XmlReader GetDbInformation(string informationType) { throw new NotSupportedException(informationType); }
+        protected override XmlReader GetDbInformation(string informationType) { return null; }
     }
 
     public class SqlWriter

@@ -1,9 +1,7 @@
-// Stand-in for WebActivatorEx (not served here): calls each shutdown method when the application unloads.
-// Its PreApplicationStartMethod is System.Web's own, which calls NinjectWebCommon.Start.
+// Stand-in for WebActivatorEx (not served here): its module, named in Web.config, calls each ApplicationShutdownMethod
+// when the application unloads. Its PreApplicationStartMethod is System.Web's own, which calls NinjectWebCommon.Start.
 using System;
 using System.Web;
-
-[assembly: PreApplicationStartMethod(typeof(WebActivatorEx.ApplicationShutdownMethodAttribute), "Register")]
 
 namespace WebActivatorEx
 {
@@ -18,14 +16,23 @@ namespace WebActivatorEx
 
         public Type Type { get; private set; }
         public string MethodName { get; private set; }
+    }
 
-        public static void Register()
+    public class ShutdownMethodCallingModule : IHttpModule
+    {
+        private static bool registered;
+
+        public void Init(HttpApplication context)
         {
+            if (registered) return;
+            registered = true;
             AppDomain.CurrentDomain.DomainUnload += (sender, e) =>
             {
-                foreach (ApplicationShutdownMethodAttribute a in typeof(ApplicationShutdownMethodAttribute).Assembly.GetCustomAttributes(typeof(ApplicationShutdownMethodAttribute), false))
+                foreach (ApplicationShutdownMethodAttribute a in typeof(ShutdownMethodCallingModule).Assembly.GetCustomAttributes(typeof(ApplicationShutdownMethodAttribute), false))
                     a.Type.GetMethod(a.MethodName).Invoke(null, null);
             };
         }
+
+        public void Dispose() { }
     }
 }
