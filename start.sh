@@ -11,7 +11,7 @@ for db in passion passion_connect; do
     if su postgres -c "createdb -O passion $db" 2>/dev/null; then psql -q -h 127.0.0.1 -U passion -d $db -f db/schema.sql; fi
 done
 dotnet build src/PasSionDvDsTorE.csproj
-pkill -f fastcgi-mono-server4 && while pgrep -f fastcgi-mono-server4 > /dev/null; do sleep 1; done
+pkill -f fastcgi-mono-server4 && while ss -tan | grep -q '127.0.0.1:9000 '; do sleep 1; done
 [ -f /tmp/passion-nginx/nginx.pid ] && kill "$(cat /tmp/passion-nginx/nginx.pid)" 2>/dev/null || true
 mkdir -p /tmp/passion-nginx
 sed -e "s|PORT|$PORT|" -e "s|SRC|$PWD/src|" nginx.conf > /tmp/passion-nginx/nginx.conf
