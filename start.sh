@@ -1,5 +1,5 @@
 #!/usr/bin/env bash
-# Starts PostgreSQL, builds and serves the site (see README.md); `./start.sh test` then runs the tests.
+# Starts the database and the site (README.md); `./start.sh test` then runs the tests.
 set -e
 cd "$(dirname "$0")"
 PORT=${PORT:-8080}
@@ -16,7 +16,6 @@ pkill -f fastcgi-mono-server4 && while ss -tan | grep -q '127.0.0.1:9000 '; do s
 mkdir -p /tmp/passion-nginx
 sed -e "s|PORT|$PORT|" -e "s|SRC|$PWD/src|" nginx.conf > /tmp/passion-nginx/nginx.conf
 nohup fastcgi-mono-server4 /applications=/:"$PWD/src/" /socket=tcp:127.0.0.1:9000 > /tmp/passion-nginx/mono.log 2>&1 &
-sleep 1
 nginx -c /tmp/passion-nginx/nginx.conf
 for i in $(seq 90); do curl -sf "http://127.0.0.1:$PORT/Home/contact" > /dev/null && break; sleep 2; done
 echo "The store is at http://127.0.0.1:$PORT/"

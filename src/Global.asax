@@ -1,1 +1,1 @@
-<%@ Application Inherits="PasSionDvDsTorE.MvcApplication" Language="C#" %>
+<%@ Application Inherits="PasSionDvDsTorE.MvcApplication" %>

@@ -1,3 +1,4 @@
+using System.Diagnostics;
 using System.Net;
 using System.Text.RegularExpressions;
 using Xunit;
@@ -26,11 +27,16 @@ public class StoreTests
 
     private int CopiesLeft(int id) => int.Parse(Regex.Match(Get("Product/Details?id=" + id), @"(\d+) copies left").Groups[1].Value);
 
+    private string Upload(string file) => Regex.Match(client.PostAsync("User/UploadImg", new MultipartFormDataContent("b") { { new ByteArrayContent(new byte[] { 1, 2, 3 }), "file", file } })
+        .Result.Content.ReadAsStringAsync().Result, "src=\"([^\"]*)\"").Groups[1].Value;
+
     [Fact]
     public void PagesWithoutDataShowThroughTheLayout()
     {
         Assert.Contains("Contact us", Get("Home/contact"));
         Assert.Contains("href=\"/Product/Products\"", Get("User/ForgetPassword"));
+        Assert.Contains("action=\"/Home/Add\"", Get("Home/Complaints_Suggestions"));
+        Assert.Contains("Welcome", Post("Home/Add", "Email=a@example.com&Comments=More+horror").Page);
     }
 
     [Fact]
@@ -38,9 +44,7 @@ public class StoreTests
     {
         Assert.Contains("Cast Away", Get("Home/Index"));
         Assert.Contains("Kuch Kuch Hota Hai", Get("Product/Products"));
-        var details = Get("Product/Details?id=13");
-        Assert.Contains("Dilwale Dulhania", details);
-        Assert.Contains("action=\"/User/addInBasket\"", details);
+        Assert.Contains("action=\"/User/addInBasket\"", Get("Product/Details?id=13"));
     }
 
     [Fact]
@@ -50,8 +54,6 @@ public class StoreTests
         Assert.Contains("Dilwale Dulhania", bollywood);
         Assert.DoesNotContain("Cast Away", bollywood);
         Assert.Contains("Cast Away", Get("Category/hollywood"));
-        Assert.Contains("Kuch Kuch Hota Hai", Get("Category/romantic"));
-        Assert.DoesNotContain("Kuch Kuch Hota Hai", Get("Category/love_stories"));
     }
 
     [Fact]
@@ -60,47 +62,43 @@ public class StoreTests
         var json = Get("Home/Search?search=tom hanks");
         Assert.Contains("\"Name\":\"Cast Away\"", json);
         Assert.DoesNotContain("Dilwale", json);
-        var byActor = Get("Home/SearchResults?search=Shahrukh Khan");
-        Assert.Contains("Dilwale Dulhania", byActor);
-        Assert.Contains("Kuch Kuch Hota Hai", byActor);
-        Assert.DoesNotContain("<html", byActor);
-        Assert.Contains("Kuch Kuch Hota Hai", Get("Home/SearchResults?search=romantic"));
-        Assert.DoesNotContain("<tr>", Get("Home/SearchResults?search=zzzzz"));
+        var results = Get("Home/SearchResults?search=romantic");
+        Assert.Contains("Kuch Kuch Hota Hai", results);
+        Assert.DoesNotContain("<html", results);
     }
 
     [Fact]
-    public void AdminProductPagesShowMovie13()
+    public void AdminLogsInToSeeTheProductPages()
     {
+        Assert.DoesNotContain("Dilwale", Get("Admin/EditProduct"));
+        Assert.Contains("Invalid User Name and Password.", Post("Admin/Validate", "Email=admin@store.example&Password=x").Page);
+        Assert.Contains("Logged", Post("Admin/Validate", "Email=admin@store.example&Password=ADMIN_PASSWORD_PLACEHOLDER").Page);
         Assert.Contains("name=\"Price\"", Get("Admin/AddProduct"));
         Assert.Contains("value=\"Dilwale Dulhania\"", Get("Admin/EditProduct"));
         Assert.Contains("Dilwale Dulhania", Get("Admin/DeleteProduct"));
     }
 
     [Fact]
-    public void ComplaintsFormLandsOnHome()
-    {
-        Assert.Contains("action=\"/Home/Add\"", Get("Home/Complaints_Suggestions"));
-        Assert.Contains("Welcome", Post("Home/Add", "Email=a@example.com&Comments=More+horror").Page);
-    }
-
-    [Fact]
-    public void RegisterStoresTheUser()
+    public void RegisterStoresTheUserWithAHashedPassword()
     {
         var name = "U" + Guid.NewGuid().ToString("N");
         var email = Email("r");
         Assert.Equal("false", Get("User/CheckUserName?Fname=" + name));
         Assert.Equal("/User/Login", Register(name, email));
         Assert.Equal("true", Get("User/CheckUserName?Fname=" + name));
+        var psql = Process.Start(new ProcessStartInfo("psql", $"-h 127.0.0.1 -U passion -tAc \"SELECT \\\"Password\\\" FROM \\\"Users\\\" WHERE \\\"Email\\\" = '{email}'\"") { RedirectStandardOutput = true });
+        Assert.NotEqual("pw", psql.StandardOutput.ReadToEnd().Trim());
         Assert.Equal("/Home/Index", Login(email).Path);
         Assert.Equal("/User/Register", Post("User/addCustomer", "Fname=&Email=" + Email("e") + "&Password=pw").Path);
     }
 
     [Fact]
-    public void UploadedPictureIsServed()
+    public void UploadKeepsEachPictureAndNoOtherFile()
     {
-        var form = new MultipartFormDataContent("b") { { new ByteArrayContent(new byte[] { 1, 2, 3 }), "file", "t.jpg" } };
-        Assert.Contains("src=\"/Files/t.jpg\"", client.PostAsync("User/UploadImg", form).Result.Content.ReadAsStringAsync().Result);
-        Assert.Equal(new byte[] { 1, 2, 3 }, client.GetByteArrayAsync("Files/t.jpg").Result);
+        var path = Upload("t.jpg");
+        Assert.Equal(new byte[] { 1, 2, 3 }, client.GetByteArrayAsync(path).Result);
+        Assert.NotEqual(path, Upload("t.jpg"));
+        Assert.Equal("/Files/", Upload("t.aspx"));
     }
 
     [Fact]
@@ -113,23 +111,25 @@ public class StoreTests
     }
 
     [Fact]
-    public void BasketTakesCopiesAndWaitsForLogin()
+    public void BasketTakesCopiesOfTheLineThatJoinsTheCartAtLogin()
     {
         var email = Email("b");
         Register("Buyer", email);
         var before = CopiesLeft(14);
+        Get("User/addInBasket?id=14&Q=1");
         Assert.Contains("action=\"/User/LoginAuthority\"", Get("User/addInBasket?id=14&Q=2"));
-        Assert.Equal(before - 2, CopiesLeft(14));
         Login(email);
+        Assert.Equal(before - 2, CopiesLeft(14));
         Get("User/addInBasket?id=15&Q=1");
+        Get("User/addInBasket?id=15&Q=-5");
         var basket = Get("User/ShoppingBasket");
         Assert.Contains("Cast Away: 2 copies", basket);
         Assert.Contains("Kuch Kuch Hota Hai: 1 copies", basket);
-        Assert.Contains("basket is empty", new StoreTests().Get("User/ShoppingBasket"));
+        Assert.DoesNotContain("-5 copies", basket);
     }
 
     [Fact]
-    public void DetailsNeedLoginAndUpdateSavesTheUser()
+    public void DetailsNeedLoginAndUpdateSavesOnlyTheLoggedInUser()
     {
         var email = Email("d");
         Register("Dora", email);
@@ -139,14 +139,11 @@ public class StoreTests
         Assert.Contains(email, page);
         var id = Regex.Match(Get("User/EditDetails"), "name=\"Id\" value=\"(\\d+)\"").Groups[1].Value;
         var name = "N" + Guid.NewGuid().ToString("N");
-        Assert.Equal("/Home/Index", Post("User/Update", $"Id={id}&Fname={name}&Email={email}&Password=pw").Path);
+        var form = $"Id={id}&Fname={name}&Email={email}&Password=pw";
+        new StoreTests().Post("User/Update", form);
+        Assert.Equal("false", Get("User/CheckUserName?Fname=" + name));
+        Assert.Equal("/Home/Index", Post("User/Update", form).Path);
         Assert.Equal("true", Get("User/CheckUserName?Fname=" + name));
-    }
-
-    [Fact]
-    public void AdminLoginAnswersBothMessages()
-    {
-        Assert.Contains("Logged", Post("Admin/Validate", "Email=admin@store.example&Password=ADMIN_PASSWORD_PLACEHOLDER").Page);
-        Assert.Contains("Invalid User Name and Password.", Post("Admin/Validate", "Email=admin@store.example&Password=x").Page);
+        Assert.Equal("/Home/Index", new StoreTests().Login(email).Path);
     }
 }

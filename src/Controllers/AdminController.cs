@@ -1,4 +1,5 @@
 using System;
+using System.Configuration;
 using System.Web;
 using System.Web.Mvc;
 using PasSionDvDsTorE.Models;
@@ -21,9 +22,9 @@ namespace PasSionDvDsTorE.Controllers
         }
         public ActionResult Validate(User u)
         {
-            if (u.Email == "admin@store.example" && u.Password == "ADMIN_PASSWORD_PLACEHOLDER")
+            if (u.Email == ConfigurationManager.AppSettings["AdminEmail"] && u.Password == ConfigurationManager.AppSettings["AdminPassword"])
             {
-                
+                Session["Admin"] = u.Email;
                 ViewBag.x = "Logged";
                 return View("Index");
 
@@ -40,18 +41,19 @@ namespace PasSionDvDsTorE.Controllers
 
         public ActionResult AddProduct()
         {
+            if (Session["Admin"] == null) return View("Index");
             return View();
         }
 
         public ActionResult DeleteProduct() {
-
+            if (Session["Admin"] == null) return View("Index");
             repo.getMovie(3);
             return View(repo.getMovie(13));
         }
 
         public ActionResult EditProduct()
         {
-
+            if (Session["Admin"] == null) return View("Index");
             
             return View(repo.getMovie(13));
         }

@@ -29,7 +29,9 @@ namespace PasSionDvDsTorE.Controllers
 
                 HttpPostedFileBase file = Request.Files[i];
 
-                name = Path.GetFileName(file.FileName);
+                string extension = Path.GetExtension(file.FileName).ToLower();
+                if (extension != ".jpg" && extension != ".jpeg" && extension != ".png" && extension != ".gif") continue;
+                name = Guid.NewGuid() + extension;
                 file.SaveAs(Path.Combine(Server.MapPath("~/Files"), name));
 
             }
@@ -55,6 +57,12 @@ namespace PasSionDvDsTorE.Controllers
                     if (line != null)
                     {
                         obj.addItem(line);
+                        if (Session["Cart"] == null)
+                        {
+                            line.p = repo.getMovie(line.p.Id);
+                            line.p.Quantity = line.p.Quantity - line.quantity;
+                            repo.updateMovie(line.p);
+                        }
                     }
                     Session["Cart"] = obj;
                     string s = (string)Session["LastPage"];
@@ -81,14 +89,15 @@ namespace PasSionDvDsTorE.Controllers
         }
         public ActionResult addInBasket()
         {
+            int quantity = int.Parse(Request["Q"]);
+            if (quantity < 1 || quantity > repo.getMovie(int.Parse(Request["id"])).Quantity)
+                return Redirect("/Product/Details?id=" + Request["id"]);
             obj = (Cart)Session["Cart"];
             if (obj == null)
             {
                 CartLine line = new CartLine();
                 line.p = repo.getMovie(int.Parse(Request["id"]));
                 line.quantity = int.Parse(Request["Q"]);
-                line.p.Quantity = line.p.Quantity - line.quantity;
-                repo.updateMovie(line.p);
                 Session["CartLine"] = line;
 
                 return View("Login");
@@ -154,8 +163,10 @@ namespace PasSionDvDsTorE.Controllers
         }
         public ActionResult Update(User u)
         {
-            if (ModelState.IsValid)
+            obj = (Cart)Session["Cart"];
+            if (ModelState.IsValid && obj != null)
             {
+                u.Id = obj.u.Id;
                 repo.updateCustomer(u);
 
                 return Redirect("/Home/Index");

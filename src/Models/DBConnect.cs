@@ -5,15 +5,10 @@ namespace PasSionDvDsTorE.Models
 {
     public class DBConnect
     {
-        private NpgsqlConnection connection;
-        public DBConnect()
-        {
-            connection = new NpgsqlConnection(ConfigurationManager.ConnectionStrings["DBConnect"].ConnectionString);
-        }
         public void Insert(User u)
         {
             string query = "INSERT INTO \"Users\" (\"Id\", \"Fname\", \"Email\", \"Password\") VALUES (@Id, @Fname, @Email, @Password)";
-            using (connection)
+            using (NpgsqlConnection connection = new NpgsqlConnection(ConfigurationManager.ConnectionStrings["DBConnect"].ConnectionString))
             using (NpgsqlCommand cmd = new NpgsqlCommand(query, connection))
             {
                 cmd.Parameters.AddWithValue("Id", u.Id);

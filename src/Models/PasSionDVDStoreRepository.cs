@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Web;
+using System.Web.Helpers;
 
 namespace PasSionDvDsTorE.Models
 {
@@ -14,6 +15,7 @@ namespace PasSionDvDsTorE.Models
            db = new PassionDataBaseEntities();
            using (db)
            {
+               u.Password = Crypto.HashPassword(u.Password);
                db.Users.Add(u);
                db.SaveChanges();
            }
@@ -43,8 +45,8 @@ namespace PasSionDvDsTorE.Models
             {
                 try
                 {
-                     u = db.Users.First(x => x.Email.Equals(email) && x.Password.Equals(password));
-                     if (u != null)
+                     u = db.Users.First(x => x.Email.Equals(email));
+                     if (Crypto.VerifyHashedPassword(u.Password, password))
                          return true;
                      else return false;
                    
@@ -78,6 +80,7 @@ namespace PasSionDvDsTorE.Models
             db = new PassionDataBaseEntities();
             using (db)
             {
+                u.Password = Crypto.HashPassword(u.Password);
                 db.Entry(u).State = System.Data.Entity.EntityState.Modified;
                 db.SaveChanges();
             }
@@ -122,7 +125,7 @@ namespace PasSionDvDsTorE.Models
         }
         public List<Product> search(string s)
         {
-            s = s.ToLower();
+            s = (s ?? "").ToLower();
             PassionDataBaseEntities db=new PassionDataBaseEntities();
             List<Product> p = new List<Product>();
             List<int> idactor = new List<int>();
@@ -164,7 +167,8 @@ namespace PasSionDvDsTorE.Models
                     p.Add(p3);
                 }
             }
-            return p;
+            db.Dispose();
+            return p.Distinct().ToList();
         }
     }
 }

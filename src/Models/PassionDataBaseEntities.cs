@@ -8,7 +8,6 @@ namespace PasSionDvDsTorE.Models
         {
             Database.SetInitializer<PassionDataBaseEntities>(null);
         }
-        public PassionDataBaseEntities() : base("name=PassionDataBaseEntities") { }
 
         public DbSet<User> Users { get; set; }
         public DbSet<Product> Products { get; set; }

@@ -7,7 +7,6 @@ namespace PasSionDvDsTorE.Models
         public int Id { get; set; }
         [Required]
         public string Fname { get; set; }
-        [DataType(DataType.EmailAddress)]
         [Required]
         public string Email { get; set; }
         [Required]

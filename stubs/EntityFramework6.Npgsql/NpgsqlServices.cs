@@ -1,5 +1,4 @@
-// Stand-in for the EF6 provider for PostgreSQL (EntityFramework6.Npgsql), which no registry here serves.
-// It writes the SQL of just the command trees the repository makes and runs it through the real Npgsql.
+// Stand-in for EntityFramework6.Npgsql (not served here): SQL for the repository's command trees, run by Npgsql.
 using System;
 using System.Data;
 using System.Data.Common;
@@ -39,8 +38,8 @@ namespace NpgsqlEntityFramework
     {
         private const string Xml = @"<ProviderManifest Namespace=""Npgsql"" xmlns=""http://schemas.microsoft.com/ado/2006/04/edm/providermanifest""><Types>
 <Type Name=""int4"" PrimitiveTypeKind=""Int32"" />
-<Type Name=""text"" PrimitiveTypeKind=""String""><FacetDescriptions><MaxLength Minimum=""1"" Maximum=""1073741823"" DefaultValue=""1073741823"" Constant=""false"" /><Unicode DefaultValue=""true"" Constant=""true"" /><FixedLength DefaultValue=""false"" Constant=""true"" /></FacetDescriptions></Type>
-<Type Name=""numeric"" PrimitiveTypeKind=""Decimal""><FacetDescriptions><Precision Minimum=""1"" Maximum=""1000"" DefaultValue=""18"" Constant=""false"" /><Scale Minimum=""0"" Maximum=""1000"" DefaultValue=""2"" Constant=""false"" /></FacetDescriptions></Type>
+<Type Name=""text"" PrimitiveTypeKind=""String""><FacetDescriptions><MaxLength Minimum=""1"" Maximum=""1073741823"" DefaultValue=""1073741823"" /><Unicode DefaultValue=""true"" /><FixedLength DefaultValue=""false"" /></FacetDescriptions></Type>
+<Type Name=""numeric"" PrimitiveTypeKind=""Decimal""><FacetDescriptions><Precision Minimum=""1"" Maximum=""1000"" DefaultValue=""18"" /><Scale Minimum=""0"" Maximum=""1000"" DefaultValue=""2"" /></FacetDescriptions></Type>
 </Types></ProviderManifest>";
 
         public NpgsqlManifest() : base(XmlReader.Create(new StringReader(Xml))) { }
@@ -77,7 +76,7 @@ namespace NpgsqlEntityFramework
                     + ") VALUES (" + Join(insert.SetClauses, c => Sql(c.Value)) + ")" + Returning(insert.Returning);
             else if (update != null)
                 command.CommandText = "UPDATE " + Table(update.Target) + " SET " + Join(update.SetClauses, c => Column(c.Property) + " = " + Sql(c.Value))
-                    + " WHERE " + Sql(update.Predicate) + Returning(update.Returning);
+                    + " WHERE " + Sql(update.Predicate);
             else
                 throw new NotSupportedException(tree.CommandTreeKind.ToString());
             return command;

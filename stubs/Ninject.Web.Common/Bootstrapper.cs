@@ -1,5 +1,4 @@
-// Stand-in for Ninject.Web.Common and Ninject.MVC5 (not served here): the members NinjectWebCommon calls.
-// Initialize keeps the one kernel for every Bootstrapper and makes it MVC's dependency resolver; Ninject itself resolves.
+// Stand-in for Ninject.Web.Common and Ninject.MVC5 (not served here): one kernel, MVC's resolver, the modules.
 using System;
 using System.Collections.Generic;
 using System.Web;
@@ -23,7 +22,6 @@ namespace Ninject.Web.Common
         public void ShutDown()
         {
             kernelInstance.Dispose();
-            kernelInstance = null;
         }
     }
 

@@ -1,5 +1,4 @@
-// Stand-in for WebActivatorEx (not served here): its module, named in Web.config, calls each ApplicationShutdownMethod
-// when the application unloads. Its PreApplicationStartMethod is System.Web's own, which calls NinjectWebCommon.Start.
+// Stand-in for WebActivatorEx (not served here): a module, named in Web.config, calls ApplicationShutdownMethod at unload.
 using System;
 using System.Web;
 
@@ -14,8 +13,8 @@ namespace WebActivatorEx
             MethodName = methodName;
         }
 
-        public Type Type { get; private set; }
-        public string MethodName { get; private set; }
+        public readonly Type Type;
+        public readonly string MethodName;
     }
 
     public class ShutdownMethodCallingModule : IHttpModule
