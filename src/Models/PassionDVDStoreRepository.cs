@@ -130,41 +130,36 @@ namespace PasSionDvDsTorE.Models
             List<Product> p = new List<Product>();
             List<int> idactor = new List<int>();
             List<int> idGenre = new List<int>();
-            List<Product> p1 = db.Products.ToList();
-            List<Fankar> f1 = db.Fankars.ToList();
-            List<Category> c = db.Categories.ToList();
-            foreach (Category c1 in c)
+            List<Fankar> fankars = db.Fankars.ToList();
+            List<Category> categories = db.Categories.ToList();
+            foreach (Category category in categories)
             {
-                if (c1.Name.ToLower().Contains(s) || s.Contains(c1.Name.ToLower()))
+                if (category.Name.ToLower().Contains(s) || s.Contains(category.Name.ToLower()))
                 {
-                    idGenre.Add(c1.Id);
+                    idGenre.Add(category.Id);
                 }
             }
-            foreach (Fankar f in f1)
+            foreach (Fankar f in fankars)
             {
                 string name=f.Name.ToLower();
-                if (s.Contains(name) || f.Name.ToLower().Contains(s))
+                if (s.Contains(name) || name.Contains(s))
                 {
                     idactor.Add(f.Id);
                 }
             }
             
-            IQueryable<Product> p2 ;
             foreach (int i in idGenre)
             {
-                p2 = db.Products.Where(x => x.CategoryId == i);
-                foreach (Product p3 in p2)
+                foreach (Product product in db.Products.Where(x => x.CategoryId == i))
                 {
-                    p.Add(p3);
+                    p.Add(product);
                 }
             }
-            IQueryable<Product> p4;
             foreach (int i in idactor)
             {
-                p4 = db.Products.Where(x => x.ActorId == i);
-                foreach (Product p3 in p4)
+                foreach (Product product in db.Products.Where(x => x.ActorId == i))
                 {
-                    p.Add(p3);
+                    p.Add(product);
                 }
             }
             db.Dispose();
