@@ -11,7 +11,7 @@ namespace PasSionDvDsTorE.Controllers
         //
         // GET: /User/
         private IPassionDVDStoreRepository repo;
-        Cart obj = new Cart();
+        Cart cart = new Cart();
         CartLine line = new CartLine();
         public UserController(IPassionDVDStoreRepository r)
         {
@@ -51,12 +51,12 @@ namespace PasSionDvDsTorE.Controllers
                 else
                 {
 
-                    obj = new Cart();
-                    obj.u = u;
+                    cart = new Cart();
+                    cart.u = u;
                     line = (CartLine)Session["CartLine"];
                     if (line != null)
                     {
-                        obj.addItem(line);
+                        cart.addItem(line);
                         if (Session["Cart"] == null)
                         {
                             line.p = repo.getMovie(line.p.Id);
@@ -64,7 +64,7 @@ namespace PasSionDvDsTorE.Controllers
                             repo.updateMovie(line.p);
                         }
                     }
-                    Session["Cart"] = obj;
+                    Session["Cart"] = cart;
                     string s = (string)Session["LastPage"];
                     if (s != null)
                         return Redirect(s);
@@ -92,8 +92,8 @@ namespace PasSionDvDsTorE.Controllers
             int quantity = int.Parse(Request["Q"]);
             if (quantity < 1 || quantity > repo.getMovie(int.Parse(Request["id"])).Quantity)
                 return Redirect("/Product/Details?id=" + Request["id"]);
-            obj = (Cart)Session["Cart"];
-            if (obj == null)
+            cart = (Cart)Session["Cart"];
+            if (cart == null)
             {
                 CartLine line = new CartLine();
                 line.p = repo.getMovie(int.Parse(Request["id"]));
@@ -110,10 +110,10 @@ namespace PasSionDvDsTorE.Controllers
                 line.quantity = int.Parse(Request["Q"]);
                 Session["CartLine"] = line;
 
-                obj.addItem(line);
+                cart.addItem(line);
                 line.p.Quantity = line.p.Quantity - line.quantity;
                 repo.updateMovie(line.p);
-                Session["Cart"] = obj;
+                Session["Cart"] = cart;
 
                 return Redirect("/Home/Index");
 
@@ -132,10 +132,10 @@ namespace PasSionDvDsTorE.Controllers
         }
         public ActionResult EditDetails()
         {
-            obj = (Cart)Session["Cart"];
-            if (obj != null)
+            cart = (Cart)Session["Cart"];
+            if (cart != null)
             {
-                return View(obj);
+                return View(cart);
             }
             else
             {
@@ -149,10 +149,10 @@ namespace PasSionDvDsTorE.Controllers
 
         public ActionResult YourDetails()
         {
-            obj = (Cart)Session["Cart"];
-            if (obj != null)
+            cart = (Cart)Session["Cart"];
+            if (cart != null)
             {
-                return View(obj);
+                return View(cart);
             }
             else
             {
@@ -163,10 +163,10 @@ namespace PasSionDvDsTorE.Controllers
         }
         public ActionResult Update(User u)
         {
-            obj = (Cart)Session["Cart"];
-            if (ModelState.IsValid && obj != null)
+            cart = (Cart)Session["Cart"];
+            if (ModelState.IsValid && cart != null)
             {
-                u.Id = obj.u.Id;
+                u.Id = cart.u.Id;
                 repo.updateCustomer(u);
 
                 return Redirect("/Home/Index");
@@ -185,8 +185,8 @@ namespace PasSionDvDsTorE.Controllers
             if (ModelState.IsValid)
             {
                 repo.addCustomer(u);
-                DBConnect obj = new DBConnect();
-                obj.Insert(u);
+                DBConnect dbConnect = new DBConnect();
+                dbConnect.Insert(u);
                 return Redirect("/User/Login");
             }
             else
@@ -198,10 +198,7 @@ namespace PasSionDvDsTorE.Controllers
         }
         public ActionResult ShoppingBasket()
         {
-            Object obj;
-            obj = Session["Cart"];
-
-            return View(obj);
+            return View(Session["Cart"]);
         }
 
     }
