@@ -25,13 +25,13 @@ namespace PasSionDvDsTorE.Controllers
             if (u.Email == ConfigurationManager.AppSettings["AdminEmail"] && u.Password == ConfigurationManager.AppSettings["AdminPassword"])
             {
                 Session["Admin"] = u.Email;
-                ViewBag.x = "Logged";
+                ViewBag.Message = "Logged";
                 return View("Index");
 
             }
             else
             {
-                ViewBag.x = "Invalid User Name and Password.";
+                ViewBag.Message = "Invalid User Name and Password.";
                 return View("Index");
             }
 

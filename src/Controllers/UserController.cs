@@ -35,7 +35,7 @@ namespace PasSionDvDsTorE.Controllers
                 file.SaveAs(Path.Combine(Server.MapPath("~/Files"), name));
 
             }
-            ViewBag.x = "/Files/" + name;
+            ViewBag.Picture = "/Files/" + name;
             return View("Register");
         }
         public ActionResult LoginAuthority()
@@ -74,7 +74,7 @@ namespace PasSionDvDsTorE.Controllers
             }
             else
             {
-                ViewBag.x = "Invalid! Email or Password";
+                ViewBag.Message = "Invalid! Email or Password";
                 return View("Login");
             }
         }
@@ -127,7 +127,7 @@ namespace PasSionDvDsTorE.Controllers
         }
         public ActionResult Register()
         {
-            ViewBag.x = "/Files/profile.jpg";
+            ViewBag.Picture = "/Files/profile.jpg";
             return View();
         }
         public ActionResult EditDetails()
