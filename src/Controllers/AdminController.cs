@@ -47,7 +47,6 @@ namespace PasSionDvDsTorE.Controllers
 
         public ActionResult DeleteProduct() {
             if (Session["Admin"] == null) return View("Index");
-            repo.getMovie(3);
             return View(repo.getMovie(13));
         }
 
