@@ -90,14 +90,15 @@ namespace PasSionDvDsTorE.Controllers
         public ActionResult addInBasket()
         {
             int quantity = int.Parse(Request["Q"]);
-            if (quantity < 1 || quantity > repo.getMovie(int.Parse(Request["id"])).Quantity)
+            Product movie = repo.getMovie(int.Parse(Request["id"]));
+            if (quantity < 1 || quantity > movie.Quantity)
                 return Redirect("/Product/Details?id=" + Request["id"]);
             cart = (Cart)Session["Cart"];
             if (cart == null)
             {
                 CartLine line = new CartLine();
-                line.p = repo.getMovie(int.Parse(Request["id"]));
-                line.quantity = int.Parse(Request["Q"]);
+                line.p = movie;
+                line.quantity = quantity;
                 Session["CartLine"] = line;
 
                 return View("Login");
@@ -106,8 +107,8 @@ namespace PasSionDvDsTorE.Controllers
             else
             {
                 CartLine line = new CartLine();
-                line.p = repo.getMovie(int.Parse(Request["id"]));
-                line.quantity = int.Parse(Request["Q"]);
+                line.p = movie;
+                line.quantity = quantity;
                 Session["CartLine"] = line;
 
                 cart.addItem(line);
